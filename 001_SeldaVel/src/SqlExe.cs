@@ -1,0 +1,13 @@
+namespace SeldaVel
+{
+    public class SqlExe : MySqlExe, ISqlExe
+    {
+
+        public SqlExe(string providerName, string connectionString) : base(providerName, connectionString) { }
+        public IMyTransaction BeginTransaction()
+        {
+            IMyTransaction transaction = new MyTransaction(Factory);
+            return transaction;
+        }
+    }
+}
