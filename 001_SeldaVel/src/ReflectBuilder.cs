@@ -1,4 +1,3 @@
-using EmitMapper.ObjectInstantiators;
 using EmitMapper.Utils;
 using System;
 using System.Collections;

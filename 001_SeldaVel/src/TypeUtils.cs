@@ -1,6 +1,4 @@
 using EmitMapper;
-using EmitMapper.MappingConfiguration;
-using EmitMapper.ObjectInstantiators;
 using EmitMapper.Utils;
 using System;
 using System.Linq.Expressions;

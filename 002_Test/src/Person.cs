@@ -8,7 +8,7 @@ namespace Test
         /// Maps this property to the column "Name"; the property name itself is not used as the
         /// column.
         /// </summary>
-        [FieldName("Name")]
+        [Column("Name")]
         public string XM { get; set; }
         public int Age { get; set; }
         public SexEnum Sex { get; set; }
