@@ -53,11 +53,9 @@ namespace SeldaVel
         /// <param name="value">Sql信息</param>
         public static void Set(string key, object value)
         {
-            // Setting a key that already exists replaces its value. Otherwise the entry is added.
-            if (_memoryTable.ContainsKey(key))
-                _memoryTable[key] = value;
-            else
-                _memoryTable.Add(key, value);
+            // The indexer replaces an existing value or adds the entry in one step, so two
+            // threads setting the same key at once do not clash.
+            _memoryTable[key] = value;
         }
      
     }

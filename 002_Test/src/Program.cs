@@ -10,7 +10,7 @@ namespace Test
     {
         static void Main(string[] args)
         {
-            string connectionString = string.Format(@"Data Source={0};", AppDomain.CurrentDomain.BaseDirectory + @"App_Data\db.db");
+            string connectionString = string.Format(@"Data Source={0};", AppDomain.CurrentDomain.BaseDirectory + "App_Data/db.db");
 
             ISqlExe sqlexe = new SqlExe(DbType.Sqlite, connectionString);
             var random = new Random();
@@ -18,6 +18,7 @@ namespace Test
             WaitCallback wait = null;
             for (int i = 0; i < 8; i++)
             {
+                int worker = i;
                 wait = op =>
                   {
                       // The label is random in 0–99, so two workers can print the same number.
@@ -31,7 +32,7 @@ namespace Test
                           {
                               Id = Guid.NewGuid().ToString("N"),
                               Content = "这里是内容",
-                              Name = i + "姓名" + k,
+                              Name = worker + "姓名" + k,
                               CreateTime = DateTime.Now
                           };
                           sqlexe.NonQuery(sql, model);
