@@ -884,9 +884,13 @@ namespace SeldaVel
             return m;
         }
 
+        /// <summary>
+        /// ToObject reads the current row, so the reader is moved onto the first row; no row gives
+        /// default(T).
+        /// </summary>
         private T ReaderToObject<T>(IDataReader dr)
         {
-            return dr.ToObject<T>();
+            return dr.Read() ? dr.ToObject<T>() : default(T);
         }
 
     }
