@@ -21,6 +21,8 @@ namespace SeldaVel
         /// </summary>
         private string connectionCacheKey = null;
 
+        private readonly object _connLock = new object();
+
         /// <summary>
         /// 构造方法 实例化类并传入工厂对象
         /// </summary>
@@ -48,25 +50,30 @@ namespace SeldaVel
 
             if (!isNew)
             {
-                object obj = MemoryHelper.Get(connectionCacheKey);
-                if (obj is IDbConnection)
+                // One thread at a time finds or opens the cached connection, so workers that
+                // start together share one connection instead of opening several.
+                lock (_connLock)
                 {
-                    conn = (IDbConnection)obj;
-                }
-                else
-                {
-                    //获取工厂连接
-                    conn = this.Factory.CreateDbConnection();
-                    try
+                    object obj = MemoryHelper.Get(connectionCacheKey);
+                    if (obj is IDbConnection)
                     {
-                        conn.Open();//打开连接
-                        // The connection is cached only after Open succeeds, so a failed open
-                        // leaves nothing cached and the next call tries again.
-                        MemoryHelper.Set(connectionCacheKey, conn);//链接加入缓存
+                        conn = (IDbConnection)obj;
                     }
-                    catch (Exception ex)
+                    else
                     {
-                        throw new Exception("conn open fail:" + ex.Message);
+                        //获取工厂连接
+                        conn = this.Factory.CreateDbConnection();
+                        try
+                        {
+                            conn.Open();//打开连接
+                            // The connection is cached only after Open succeeds, so a failed open
+                            // leaves nothing cached and the next call tries again.
+                            MemoryHelper.Set(connectionCacheKey, conn);//链接加入缓存
+                        }
+                        catch (Exception ex)
+                        {
+                            throw new Exception("conn open fail:" + ex.Message);
+                        }
                     }
                 }
             }
