@@ -9,7 +9,7 @@ namespace SeldaVel
 {
     /// <summary>
     /// Maps reader rows to new T objects: a column meets a public writable field or property by
-    /// its [Column] name or its own name, ignoring case. [Ignore]d members and the skipped
+    /// its [Column] name, else by its own name, ignoring case. [Ignore]d members and the skipped
     /// columns are left alone, and a NULL leaves the member's default.
     /// </summary>
     public class DataReaderToObjectMapper<T>
@@ -57,8 +57,7 @@ namespace SeldaVel
             {
                 string name = reader.GetName(i);
                 if (_skipColumns.Contains(name, StringComparer.OrdinalIgnoreCase)) continue;
-                members[i] = writable.FirstOrDefault(m => string.Equals(ColumnName(m), name, StringComparison.OrdinalIgnoreCase))
-                    ?? writable.FirstOrDefault(m => string.Equals(m.Name, name, StringComparison.OrdinalIgnoreCase));
+                members[i] = writable.FirstOrDefault(m => string.Equals(ColumnName(m), name, StringComparison.OrdinalIgnoreCase));
             }
             return members;
         }
