@@ -8,8 +8,9 @@ namespace SeldaVel
     /// <summary>
     /// Vendor-neutral contract for running SQL; business code calls this instead of a concrete
     /// provider, reaching the provider through Factory and the older helper through Helper.
+    /// Dispose closes the instance's shared connection.
     /// </summary>
-    public interface IMySqlExe
+    public interface IMySqlExe : IDisposable
     {
         IFactory Factory { get; }
         ISqlHelper Helper { get; }

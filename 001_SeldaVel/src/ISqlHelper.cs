@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,7 +8,7 @@ namespace SeldaVel
     /// <summary>
     /// 已经作废,要用 ISqlExe
     /// </summary>
-    public interface ISqlHelper
+    public interface ISqlHelper : IDisposable
     {
         IFactory Factory { get; }
 

@@ -57,6 +57,11 @@ namespace SeldaVel
             // threads setting the same key at once do not clash.
             _memoryTable[key] = value;
         }
+
+        public static void Remove(string key)
+        {
+            _memoryTable.Remove(key);
+        }
      
     }
 }

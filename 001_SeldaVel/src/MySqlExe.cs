@@ -19,6 +19,11 @@ namespace SeldaVel
         public IFactory Factory { get; private set; }
         public ISqlHelper Helper { get; private set; }
 
+        public void Dispose()
+        {
+            Helper.Dispose();
+        }
+
         public bool Transaction(Hashtable sqlList)
         {
             Hashtable sqlList1 = new Hashtable();

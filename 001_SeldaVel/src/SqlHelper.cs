@@ -8,8 +8,8 @@ namespace SeldaVel
 {
     /// <summary>
     /// Every method except ExecuteTransaction runs on one connection that is cached per instance
-    /// and left open. CloseConn without its flag does nothing, so the next call reuses that
-    /// connection.
+    /// and left open until Dispose. CloseConn without its flag does nothing, so the next call
+    /// reuses that connection.
     /// </summary>
     public class SqlHelper : ISqlHelper
     {
@@ -55,7 +55,8 @@ namespace SeldaVel
                 lock (_connLock)
                 {
                     object obj = MemoryHelper.Get(connectionCacheKey);
-                    if (obj is IDbConnection)
+                    // A cached connection that is no longer open, closed or broken, is replaced.
+                    if (obj is IDbConnection && ((IDbConnection)obj).State == ConnectionState.Open)
                     {
                         conn = (IDbConnection)obj;
                     }
@@ -72,7 +73,8 @@ namespace SeldaVel
                         }
                         catch (Exception ex)
                         {
-                            throw new Exception("conn open fail:" + ex.Message);
+                            conn.Dispose();
+                            throw new Exception("conn open fail:" + ex.Message, ex);
                         }
                     }
                 }
@@ -87,11 +89,25 @@ namespace SeldaVel
                 }
                 catch (Exception ex)
                 {
-                    throw new Exception("conn open fail:" + ex.Message);
+                    conn.Dispose();
+                    throw new Exception("conn open fail:" + ex.Message, ex);
                 }
             }
 
             return conn;
+        }
+
+        /// <summary>
+        /// Closes and drops the cached connection; a later call opens a new one.
+        /// </summary>
+        public void Dispose()
+        {
+            lock (_connLock)
+            {
+                IDbConnection conn = MemoryHelper.Get(connectionCacheKey) as IDbConnection;
+                MemoryHelper.Remove(connectionCacheKey);
+                if (conn != null) conn.Dispose();
+            }
         }
 
         /// <summary>

@@ -38,6 +38,15 @@ namespace SeldaVel.Tests
                 while (dr.Read()) names.Add(dr[0]);
             }
             Assert.Equal(new object[] { "b", "c" }, names);
+
+            // A closed shared connection is opened anew; Dispose closes it, and the next call opens another.
+            IDbConnection conn = exe.Helper.CreatConn();
+            exe.Helper.CloseConn(conn, true);
+            Assert.Equal(3L, exe.ExecuteScalar("select count(*) from T"));
+            conn = exe.Helper.CreatConn();
+            exe.Dispose();
+            Assert.Throws<ObjectDisposedException>(() => conn.State);
+            Assert.Equal(3L, exe.ExecuteScalar("select count(*) from T"));
         }
 
         [Fact]
