@@ -124,10 +124,10 @@ namespace SeldaVel
 
         #region SQL事务
         /// <summary>
-        /// Each Hashtable entry is one statement to run as a single unit, and the bool reports the
-        /// outcome in place of an exception.
+        /// Each entry is one statement to run as a single unit, in the dictionary's order (an
+        /// OrderedDictionary keeps it); on an error all roll back and the error is thrown.
         /// </summary>
-        bool Transaction(Hashtable sqlList);
+        bool Transaction(IDictionary sqlList);
         #endregion
 
         //得到运行的SQL语句

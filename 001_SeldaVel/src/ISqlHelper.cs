@@ -78,6 +78,6 @@ namespace SeldaVel
 
         //执行事务
 
-        bool ExecuteTransaction(Hashtable sqlList);
+        bool ExecuteTransaction(IDictionary sqlList);
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Data;
 
 namespace SeldaVel
@@ -24,9 +25,9 @@ namespace SeldaVel
             Helper.Dispose();
         }
 
-        public bool Transaction(Hashtable sqlList)
+        public bool Transaction(IDictionary sqlList)
         {
-            Hashtable sqlList1 = new Hashtable();
+            OrderedDictionary sqlList1 = new OrderedDictionary();
 
             foreach (DictionaryEntry entry in sqlList)
             {

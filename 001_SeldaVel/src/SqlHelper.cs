@@ -622,7 +622,7 @@ namespace SeldaVel
         /// </summary>
         /// <param name="sqlList">sql 语句集合  List[string,IDataParameter[]]</param>
         /// <returns></returns>
-        public bool ExecuteTransaction(Hashtable sqlList)
+        public bool ExecuteTransaction(IDictionary sqlList)
         {
             //获取新连接
             IDbConnection conn = CreatConn(true);
@@ -635,9 +635,9 @@ namespace SeldaVel
                 {
                     using (IDbCommand cmd = conn.CreateCommand())
                     {
-                        // Statements run in Hashtable enumeration order, not the order they were
-                        // added. The SQL text is the key, so the same statement text can appear
-                        // only once.
+                        // Statements run in the dictionary's enumeration order: an OrderedDictionary
+                        // keeps the order they were added, a Hashtable does not. The SQL text is the
+                        // key, so the same statement text can appear only once.
                         foreach (DictionaryEntry sqlListItem in sqlList)
                         {
                             // One command is reused for every statement, so the previous
@@ -646,7 +646,7 @@ namespace SeldaVel
                             cmd.CommandText = sqlListItem.Key.ToString();
 
                             if (sqlListItem.Value != null)
-                                cmd.Parameters.AddRange((IDbDataParameter[])sqlListItem.Value);
+                                cmd.Parameters.AddRange((IDataParameter[])sqlListItem.Value);
                             cmd.Transaction = tran;
                             cmd.Connection = conn;
                             cmd.ExecuteNonQuery();

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Data;
 using SeldaVel;
 using Xunit;
@@ -41,6 +42,14 @@ namespace SeldaVel.Tests
 
             Assert.ThrowsAny<Exception>(() => exe.Transaction(new Hashtable { { "insert into T(Id) values(#Id#)", 3 }, { "insert into Missing values(1)", null } }));
             Assert.Equal(2, exe.QueryObject<int>("select count(*) from T"));
+
+            // Statements run in the order an OrderedDictionary keeps, and ADO.NET parameter arrays bind.
+            OrderedDictionary ordered = new OrderedDictionary { { "insert into T(Id,Name) values(#Id#,'')", 3 } };
+            foreach (string c in new[] { "b", "c", "d" }) ordered.Add("update T set Name=Name||'" + c + "' where Id=3", null);
+            Assert.True(exe.Transaction(ordered));
+            Assert.Equal("bcd", exe.QueryObject<string>("select Name from T where Id=3"));
+            Assert.True(exe.Helper.ExecuteTransaction(new Hashtable { { "insert into T(Id) values(@id)", new IDataParameter[] { exe.Factory.CreateDbDataParameter("@id", 4) } } }));
+            Assert.Equal(4, exe.QueryObject<int>("select count(*) from T"));
         }
 
         [Fact]
