@@ -54,10 +54,10 @@ namespace SeldaVel
                         }
                         break;
                     case ParamType.Array:
-                        object[] objs = (object[])para;
+                        Array objs = (Array)para;
                         for (int i = 0; i < ScopeParamters.Count; i++)
                         {
-                            ScopeParamters[i].Value = objs[i];
+                            ScopeParamters[i].Value = objs.GetValue(i);
                         }
                         break;
                     case ParamType.ArrayList:
@@ -117,23 +117,32 @@ namespace SeldaVel
                     Group tagGroup = match.Groups[1];
                     Group psGroup = match.Groups[2];
                     Group tag2Group = match.Groups[3];
-                    RequestScopeParamter scopeParamter = ScopeParamters.First(op => op.Name == psGroup.Value);
+                    RequestScopeParamter scopeParamter = ScopeParamters[i];
 
                     if (scopeParamter.Type == RequestScopeParamterType.Par)
                     {
                         string paramName = Factory.FormatNameForSql(i.ToString());
-                        sql = sql.Replace(tagGroup.Value, paramName);
+                        sql = ReplaceFirst(sql, tagGroup.Value, paramName);
                         string paraTag = Factory.FormatNameForParameter(i.ToString());
                         DataParameters[index] = Factory.CreateDbDataParameter(paraTag, scopeParamter.Value);
                         index++;
                     }
                     else
                     {
-                        sql = sql.Replace(tagGroup.Value, (scopeParamter.Value == null ? "" : scopeParamter.Value.ToString()));
+                        sql = ReplaceFirst(sql, tagGroup.Value, (scopeParamter.Value == null ? "" : scopeParamter.Value.ToString()));
                     }
                 }
                 this.SqlTag = sql;
             }
+        }
+
+        /// <summary>
+        /// Each placeholder is replaced on its own, so a repeated name takes each occurrence's value.
+        /// </summary>
+        private static string ReplaceFirst(string sql, string tag, string value)
+        {
+            int at = sql.IndexOf(tag, StringComparison.Ordinal);
+            return sql.Substring(0, at) + value + sql.Substring(at + tag.Length);
         }
 
 

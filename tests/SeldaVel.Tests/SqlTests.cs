@@ -66,10 +66,13 @@ namespace SeldaVel.Tests
             exe.NonQuery("insert into T(Id,Name) values(#Id#,#Name#)", new List<object> { 6, "list" });
             exe.NonQuery("insert into T(Id,Name) values(#Id#,'simple')", 7);
             exe.NonQuery("insert into T(Id,Name) values(#Id#,'enum')", SexEnum.MM);
+            exe.NonQuery("insert into T(Id,Age) values(#Id#,#Age#)", new int[] { 8, 80 });
+            exe.NonQuery("insert into T(Id,Age) values(#Nr#,#Nr#)", new object[] { 9, 90 });
 
             DataTable table = exe.QueryTable("select Id,Name from $table$ order by Id,Name", new Hashtable { { "table", "T" } });
-            Assert.Equal("1class 1enum 2hashtable 3dictionary 4array 5arraylist 6list 7simple",
+            Assert.Equal("1class 1enum 2hashtable 3dictionary 4array 5arraylist 6list 7simple 8 9",
                 string.Join(" ", Array.ConvertAll(table.Select(), r => r[0] + "" + r[1])));
+            Assert.Equal(new[] { 80, 90 }, exe.QueryList<int>("select Age from T where Id>7 order by Id"));
             Assert.Equal(1, exe.QueryObject<int>("select Sex from T where Id=#Id#", 1));
 
             Assert.Equal("暂不支持该类型:Guid", Assert.Throws<Exception>(() => exe.NonQuery("delete from T where Id=#Id#", Guid.Empty)).Message);
