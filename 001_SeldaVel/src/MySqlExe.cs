@@ -312,6 +312,7 @@ namespace SeldaVel
             for (int i = 0; i < par2.Length; i++)
             {
                 pars2[i] = Factory.CreateDbDataParameter(par2[i].ParameterName, par2[i].Value); ;
+                pars2[i].Size = par2[i].Size;
             }
             var rs = Helper.ExecuteStoredProcedure(sp, pars1, pars2);
             for (int i = 0; i < pars2.Length; i++)
