@@ -10,8 +10,16 @@ namespace SeldaVel
         {
             this.Factory = factory;
             Connection = Factory.CreateDbConnection();
-            Connection.Open();
-            Transaction = Connection.BeginTransaction();
+            try
+            {
+                Connection.Open();
+                Transaction = Connection.BeginTransaction();
+            }
+            catch
+            {
+                Connection.Dispose();
+                throw;
+            }
             Command = Connection.CreateCommand();
             Command.Connection = Connection;
             Command.Transaction = Transaction;

@@ -35,8 +35,8 @@ namespace SeldaVel
                 // The embedded resource name is the default namespace plus the file name, so
                 // renaming either one breaks this lookup. A missing resource makes Load fail, and
                 // that error is rethrown below.
-                Stream configStream = curAssembly.GetManifestResourceStream("SeldaVel.providers.config");//读取嵌入程序集的数据库驱动配置
-                doc.Load(configStream);
+                using (Stream configStream = curAssembly.GetManifestResourceStream("SeldaVel.providers.config"))//读取嵌入程序集的数据库驱动配置
+                    doc.Load(configStream);
                 // The whole list is replaced, so providers from an earlier Init are dropped.
                 _dbProviders = GetDbProviders(doc);
             }
