@@ -13,7 +13,7 @@ namespace Test
             string connectionString = string.Format(@"Data Source={0};", AppDomain.CurrentDomain.BaseDirectory + "App_Data/db.db");
 
             ISqlExe sqlexe = new SqlExe(DbType.Sqlite, connectionString);
-            var random = new Random();
+            var random = Random.Shared;
 
             WaitCallback wait = null;
             for (int i = 0; i < 8; i++)
