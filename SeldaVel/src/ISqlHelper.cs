@@ -13,10 +13,10 @@ namespace SeldaVel
         IFactory Factory { get; }
 
         /// <summary>
-        /// isColse defaults to false, so a plain call may leave the connection open; pass true to
+        /// isClose defaults to false, so a plain call may leave the connection open; pass true to
         /// close it.
         /// </summary>
-        void CloseConn(IDbConnection conn, bool isColse = false);
+        void CloseConn(IDbConnection conn, bool isClose = false);
         /// <summary>
         /// isNew defaults to false; pass true to ask for a fresh connection rather than a shared
         /// one.

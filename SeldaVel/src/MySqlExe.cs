@@ -27,7 +27,7 @@ namespace SeldaVel
 
         public bool Transaction(IDictionary sqlList)
         {
-            OrderedDictionary sqlList1 = new OrderedDictionary();
+            OrderedDictionary requestList = new OrderedDictionary();
 
             foreach (DictionaryEntry entry in sqlList)
             {
@@ -35,9 +35,9 @@ namespace SeldaVel
                 object value = entry.Value;
                 var sqlrequest = (value == null ? SqlBuilder.GetSqlRequest(Factory, key) : SqlBuilder.GetSqlRequest(Factory, key, value));
 
-                sqlList1.Add(sqlrequest.SqlTag, sqlrequest.SqlPara);
+                requestList.Add(sqlrequest.SqlTag, sqlrequest.SqlPara);
             }
-            var rs = Helper.ExecuteTransaction(sqlList1);
+            var rs = Helper.ExecuteTransaction(requestList);
             return rs;
         }
 
@@ -283,11 +283,11 @@ namespace SeldaVel
         }
         public object ExecuteStoredProcedure(string sp, StoredProcedurParameter par1, StoredProcedurParameter par2)
         {
-            IDbDataParameter Par1 = Factory.CreateDbDataParameter(par1.ParameterName, par1.Value);
-            IDbDataParameter Par2 = Factory.CreateDbDataParameter(par2.ParameterName, par2.Value);
-            Par2.Size = par2.Size;
-            var rs = Helper.ExecuteStoredProcedure(sp, Par1, Par2);
-            par2.Value = Par2.Value;
+            IDbDataParameter dbPar1 = Factory.CreateDbDataParameter(par1.ParameterName, par1.Value);
+            IDbDataParameter dbPar2 = Factory.CreateDbDataParameter(par2.ParameterName, par2.Value);
+            dbPar2.Size = par2.Size;
+            var rs = Helper.ExecuteStoredProcedure(sp, dbPar1, dbPar2);
+            par2.Value = dbPar2.Value;
             return rs;
         }
 

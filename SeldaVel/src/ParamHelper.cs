@@ -16,7 +16,7 @@ namespace SeldaVel
         /// </summary>
         /// <param name="type"></param>
         /// <returns></returns>
-        private static Type ResoleType(Type type)
+        private static Type GetUnderlyingType(Type type)
         {
 
             // Only Nullable<T> is unwrapped, e.g. int? becomes int and DateTime? becomes DateTime.
@@ -52,8 +52,8 @@ namespace SeldaVel
                 {
                     case ParamType.Simple:
                         // Convert.ChangeType cannot convert to a Nullable<T> target, so the
-                        // underlying type from ResoleType is used instead.
-                        return Convert.ChangeType(param, ResoleType(type));
+                        // underlying type from GetUnderlyingType is used instead.
+                        return Convert.ChangeType(param, GetUnderlyingType(type));
                     case ParamType.Enum:
                         // The result is a boxed Int32, not a value of the enum type, and this
                         // applies to nullable enums too.

@@ -11,7 +11,7 @@ namespace SeldaVel
     {
         public RequestScope(IFactory factory, string sql, object para)
         {
-            ScopeParamters = new List<RequestScopeParamter>();
+            ScopeParameters = new List<RequestScopeParameter>();
             this.Factory = factory;
             this.Sql = sql;
             this.Para = para;
@@ -31,71 +31,71 @@ namespace SeldaVel
                 Group tagGroup = match.Groups[1];
                 Group psGroup = match.Groups[2];
                 Group tag2Group = match.Groups[3];
-                RequestScopeParamter scopeParamter = new RequestScopeParamter()
+                RequestScopeParameter scopeParameter = new RequestScopeParameter()
                 {
                     Index = i,
                     Name = psGroup.Value,
 
                 };
-                scopeParamter.Type = (tag2Group.Value == "#" ? RequestScopeParamterType.Par : RequestScopeParamterType.Str);
-                ScopeParamters.Add(scopeParamter);
+                scopeParameter.Type = (tag2Group.Value == "#" ? RequestScopeParameterType.Par : RequestScopeParameterType.Str);
+                ScopeParameters.Add(scopeParameter);
             }
 
-            if (ScopeParamters.Count > 0 && para != null)
+            if (ScopeParameters.Count > 0 && para != null)
             {
-                IDbDataParameter[] pars = new IDbDataParameter[ScopeParamters.Count];
+                IDbDataParameter[] pars = new IDbDataParameter[ScopeParameters.Count];
                 switch (ParamHelper.GetParamType(para.GetType()))
                 {
                     case ParamType.Simple:
                     case ParamType.Enum:
-                        for (int i = 0; i < ScopeParamters.Count; i++)
+                        for (int i = 0; i < ScopeParameters.Count; i++)
                         {
-                            ScopeParamters[i].Value = ParamHelper.ConvertMetaParam(para, para.GetType());
+                            ScopeParameters[i].Value = ParamHelper.ConvertMetaParam(para, para.GetType());
                         }
                         break;
                     case ParamType.Array:
                         Array objs = (Array)para;
-                        for (int i = 0; i < ScopeParamters.Count; i++)
+                        for (int i = 0; i < ScopeParameters.Count; i++)
                         {
-                            ScopeParamters[i].Value = objs.GetValue(i);
+                            ScopeParameters[i].Value = objs.GetValue(i);
                         }
                         break;
                     case ParamType.ArrayList:
                         ArrayList arrayList = (ArrayList)para;
-                        for (int i = 0; i < ScopeParamters.Count; i++)
+                        for (int i = 0; i < ScopeParameters.Count; i++)
                         {
-                            ScopeParamters[i].Value = arrayList[i];
+                            ScopeParameters[i].Value = arrayList[i];
                         }
                         break;
                     case ParamType.List:
                         List<object> objList = (List<object>)para;
-                        for (int i = 0; i < ScopeParamters.Count; i++)
+                        for (int i = 0; i < ScopeParameters.Count; i++)
                         {
-                            ScopeParamters[i].Value = objList[i];
+                            ScopeParameters[i].Value = objList[i];
                         }
                         break;
                     case ParamType.Hashtable:
                         Hashtable hashtable = (Hashtable)para;
-                        for (int i = 0; i < ScopeParamters.Count; i++)
+                        for (int i = 0; i < ScopeParameters.Count; i++)
                         {
-                            string name = ScopeParamters[i].Name;
-                            ScopeParamters[i].Value = hashtable[name];
+                            string name = ScopeParameters[i].Name;
+                            ScopeParameters[i].Value = hashtable[name];
                         }
                         break;
                     case ParamType.Dictionary:
                         Dictionary<string, object> dic = (Dictionary<string, object>)para;
-                        for (int i = 0; i < ScopeParamters.Count; i++)
+                        for (int i = 0; i < ScopeParameters.Count; i++)
                         {
-                            string name = ScopeParamters[i].Name;
-                            ScopeParamters[i].Value = dic[name];
+                            string name = ScopeParameters[i].Name;
+                            ScopeParameters[i].Value = dic[name];
                         }
                         break;
                     case ParamType.Class:
                         Hashtable ht = ReflectBuilder.ModelToHashtable(para);
-                        for (int i = 0; i < ScopeParamters.Count; i++)
+                        for (int i = 0; i < ScopeParameters.Count; i++)
                         {
-                            string name = ScopeParamters[i].Name;
-                            ScopeParamters[i].Value = ht[name];
+                            string name = ScopeParameters[i].Name;
+                            ScopeParameters[i].Value = ht[name];
                         }
                         break;
                     default:
@@ -103,10 +103,10 @@ namespace SeldaVel
                 }
             }
 
-            if (ScopeParamters.Count > 0 && para != null)
+            if (ScopeParameters.Count > 0 && para != null)
             {
 
-                int num = ScopeParamters.Count(op => op.Type == RequestScopeParamterType.Par);
+                int num = ScopeParameters.Count(op => op.Type == RequestScopeParameterType.Par);
                 DataParameters = new IDbDataParameter[num];
                 r = new Regex(@"((?<Tag>[#|$])(.[^#]+?)\k<Tag>)", (RegexOptions.IgnoreCase));//所有参数
                 mc = r.Matches(sql);
@@ -117,19 +117,19 @@ namespace SeldaVel
                     Group tagGroup = match.Groups[1];
                     Group psGroup = match.Groups[2];
                     Group tag2Group = match.Groups[3];
-                    RequestScopeParamter scopeParamter = ScopeParamters[i];
+                    RequestScopeParameter scopeParameter = ScopeParameters[i];
 
-                    if (scopeParamter.Type == RequestScopeParamterType.Par)
+                    if (scopeParameter.Type == RequestScopeParameterType.Par)
                     {
                         string paramName = Factory.FormatNameForSql(i.ToString());
                         sql = ReplaceFirst(sql, tagGroup.Value, paramName);
                         string paraTag = Factory.FormatNameForParameter(i.ToString());
-                        DataParameters[index] = Factory.CreateDbDataParameter(paraTag, scopeParamter.Value);
+                        DataParameters[index] = Factory.CreateDbDataParameter(paraTag, scopeParameter.Value);
                         index++;
                     }
                     else
                     {
-                        sql = ReplaceFirst(sql, tagGroup.Value, (scopeParamter.Value == null ? "" : scopeParamter.Value.ToString()));
+                        sql = ReplaceFirst(sql, tagGroup.Value, (scopeParameter.Value == null ? "" : scopeParameter.Value.ToString()));
                     }
                 }
                 this.SqlTag = sql;
@@ -146,16 +146,16 @@ namespace SeldaVel
         }
 
 
-        internal class RequestScopeParamter
+        internal class RequestScopeParameter
         {
             public int Index { get; set; }
             public string Name { get; set; }
             public object Value { get; set; }
 
-            public RequestScopeParamterType Type { get; set; }
+            public RequestScopeParameterType Type { get; set; }
         }
 
-        internal enum RequestScopeParamterType
+        internal enum RequestScopeParameterType
         {
             Par,
             Str
@@ -164,7 +164,7 @@ namespace SeldaVel
         public IFactory Factory { get; set; }
         public string Sql { get; set; }
         public object Para { get; set; }
-        public List<RequestScopeParamter> ScopeParamters { get; set; }
+        public List<RequestScopeParameter> ScopeParameters { get; set; }
 
         public IDbDataParameter[] DataParameters { get; set; }
         public string SqlTag { get; set; }

@@ -114,11 +114,11 @@ namespace SeldaVel
         /// 关闭连接
         /// </summary>
         /// <param name="conn"></param>
-        public void CloseConn(IDbConnection conn, bool isColse = false)
+        public void CloseConn(IDbConnection conn, bool isClose = false)
         {
-            // Closes only when isColse is true. The query methods call this without the flag, so
+            // Closes only when isClose is true. The query methods call this without the flag, so
             // the cached connection stays open.
-            if (isColse) conn.Close();
+            if (isClose) conn.Close();
         }
 
         /// <summary>

@@ -43,59 +43,59 @@ namespace SeldaVel
 		/// <returns>The instantiated primitive Type.</returns>
 		public static object InstantiatePrimitiveType(TypeCode typeCode)
 		{
-			object type = null;
+			object value = null;
 			// TypeCodes not listed here (Empty, Object, DBNull) return null. Results are boxed:
 			// Int32 gives a boxed 0 and DateTime gives DateTime.MinValue.
 			switch (typeCode)
 			{
 				case TypeCode.Boolean:
-					type = default(bool);
+					value = default(bool);
 					break;
 				case TypeCode.Byte:
-					type = default(byte);
+					value = default(byte);
 					break;
 				case TypeCode.Char:
-					type = default(char);
+					value = default(char);
 					break;
 				case TypeCode.DateTime:
-					type = default(DateTime);
+					value = default(DateTime);
 					break;
 				case TypeCode.Decimal:
-					type = default(Decimal);
+					value = default(Decimal);
 					break;
 				case TypeCode.Double:
-					type = default(double);
+					value = default(double);
 					break;
 				case TypeCode.Int16:
-					type = default(short);
+					value = default(short);
 					break;
 				case TypeCode.Int32:
-					type = default(int);
+					value = default(int);
 					break;
 				case TypeCode.Int64:
-					type = default(long);
+					value = default(long);
 					break;
 				case TypeCode.SByte:
-					type = default(sbyte);
+					value = default(sbyte);
 					break;
 				case TypeCode.Single:
-					type = default(Single);
+					value = default(Single);
 					break;
 				case TypeCode.String:
 					// String is the one case not using default(T), which would give null.
-					type = "";
+					value = "";
 					break;
 				case TypeCode.UInt16:
-					type = default(UInt16);
+					value = default(UInt16);
 					break;
 				case TypeCode.UInt32:
-					type = default(UInt32);
+					value = default(UInt32);
 					break;
 				case TypeCode.UInt64:
-					type = default(UInt64);
+					value = default(UInt64);
 					break;
 			}
-			return type;
+			return value;
 		}
 
         private static readonly TypeResolver _internalTypeResolver = new TypeResolver();
