@@ -83,7 +83,7 @@ namespace SeldaVel
                     t = (T)(object)dic;
                     break;
                 case ParamType.Class:
-                    // Class types are mapped by EmitMapper's DataReaderToObjectMapper, with null
+                    // Class types are mapped by DataReaderToObjectMapper, with null
                     // passed as its argument.
                     t = new DataReaderToObjectMapper<T>(null).ReadSingle(dr);
                     break;

@@ -37,35 +37,30 @@ namespace SeldaVel
 
                 requestList.Add(sqlrequest.SqlTag, sqlrequest.SqlPara);
             }
-            var rs = Helper.ExecuteTransaction(requestList);
-            return rs;
+            return Helper.ExecuteTransaction(requestList);
         }
 
 
         public int NonQuery(string sql)
         {
-            var rs = Helper.ExecuteNonQuery(sql);
-            return rs;
+            return Helper.ExecuteNonQuery(sql);
         }
 
         public int NonQuery(string sql, object para)
         {
             var sqlrequest = SqlBuilder.GetSqlRequest(Factory, sql, para);
-            var rs = Helper.ExecuteNonQuery(sqlrequest.SqlTag, sqlrequest.SqlPara);
-            return rs;
+            return Helper.ExecuteNonQuery(sqlrequest.SqlTag, sqlrequest.SqlPara);
         }
 
 
         public T QueryObject<T>(string sql)
         {
-            var rs = Helper.ExecuteObject<T>(sql);
-            return rs;
+            return Helper.ExecuteObject<T>(sql);
         }
 
         public IList<T> QueryList<T>(string sql)
         {
-            var rs = Helper.ExecuteList<T>(sql);
-            return rs;
+            return Helper.ExecuteList<T>(sql);
         }
 
         public DataTable QueryTable(string sql)
@@ -95,8 +90,7 @@ namespace SeldaVel
         public DataTable QueryPage(string sql, int pageIndex, int pageSize, out int totalCount)
         {
             totalCount = 0;
-            var rs = this.BaseQueryPageTable(sql, pageIndex, pageSize, out totalCount);
-            return rs;
+            return this.BaseQueryPageTable(sql, pageIndex, pageSize, out totalCount);
         }
 
 
@@ -110,8 +104,7 @@ namespace SeldaVel
         public DataTable QueryPage(string sql, object para, int pageIndex, int pageSize, out int totalCount)
         {
             totalCount = 0;
-            var rs = this.BaseQueryPageTable(sql, para, pageIndex, pageSize, out totalCount);
-            return rs;
+            return this.BaseQueryPageTable(sql, para, pageIndex, pageSize, out totalCount);
         }
 
 
@@ -296,7 +289,7 @@ namespace SeldaVel
             IDbDataParameter[] pars = new IDbDataParameter[par.Length];
             for (int i = 0; i < par.Length; i++)
             {
-                pars[i] = Factory.CreateDbDataParameter(par[i].ParameterName, par[i].Value); ;
+                pars[i] = Factory.CreateDbDataParameter(par[i].ParameterName, par[i].Value);
             }
             return Helper.ExecuteStoredProcedure(sp, pars);
         }
@@ -306,12 +299,12 @@ namespace SeldaVel
             IDbDataParameter[] pars1 = new IDbDataParameter[par1.Length];
             for (int i = 0; i < par1.Length; i++)
             {
-                pars1[i] = Factory.CreateDbDataParameter(par1[i].ParameterName, par1[i].Value); ;
+                pars1[i] = Factory.CreateDbDataParameter(par1[i].ParameterName, par1[i].Value);
             }
             IDbDataParameter[] pars2 = new IDbDataParameter[par2.Length];
             for (int i = 0; i < par2.Length; i++)
             {
-                pars2[i] = Factory.CreateDbDataParameter(par2[i].ParameterName, par2[i].Value); ;
+                pars2[i] = Factory.CreateDbDataParameter(par2[i].ParameterName, par2[i].Value);
                 pars2[i].Size = par2[i].Size;
             }
             var rs = Helper.ExecuteStoredProcedure(sp, pars1, pars2);
@@ -324,14 +317,12 @@ namespace SeldaVel
 
         public SqlRequest GetRunSqlRequest(string sql)
         {
-            var sqlrequest = SqlBuilder.GetSqlRequest(Factory, sql);
-            return sqlrequest;
+            return SqlBuilder.GetSqlRequest(Factory, sql);
         }
 
         public SqlRequest GetRunSqlRequest(string sql, object para)
         {
-            var sqlrequest = SqlBuilder.GetSqlRequest(Factory, sql, para);
-            return sqlrequest;
+            return SqlBuilder.GetSqlRequest(Factory, sql, para);
         }
 
     }

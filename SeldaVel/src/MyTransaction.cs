@@ -52,8 +52,7 @@ namespace SeldaVel
             Command.Parameters.Clear();
             Command.CommandType = CommandType.Text;
             Command.CommandText = sql;
-            int rs = Command.ExecuteNonQuery();
-            return rs;
+            return Command.ExecuteNonQuery();
         }
 
         public int NonQuery(string sql, object para)
@@ -64,21 +63,18 @@ namespace SeldaVel
             var sqlrequest = SqlBuilder.GetSqlRequest(Factory, sql, para);
             Command.CommandText = sqlrequest.SqlTag;
             SqlHelperExt.AddRange(Command.Parameters, sqlrequest.SqlPara);
-            int rs = Command.ExecuteNonQuery();
-            return rs;
+            return Command.ExecuteNonQuery();
         }
 
 
         public T QueryObject<T>(string sql)
         {
-            T rs = this.BaseQueryObject<T>(sql);
-            return rs;
+            return this.BaseQueryObject<T>(sql);
         }
 
         public IList<T> QueryList<T>(string sql)
         {
-            var rs = BaseQueryList<T>(sql);
-            return rs;
+            return BaseQueryList<T>(sql);
         }
 
         public DataTable QueryTable(string sql)
@@ -88,14 +84,12 @@ namespace SeldaVel
 
         public T QueryObject<T>(string sql, object para)
         {
-            T rs = this.BaseQueryObject<T>(sql, para);
-            return rs;
+            return this.BaseQueryObject<T>(sql, para);
         }
 
         public IList<T> QueryList<T>(string sql, object para)
         {
-            var rs = BaseQueryList<T>(sql, para);
-            return rs;
+            return BaseQueryList<T>(sql, para);
         }
 
         public DataTable QueryTable(string sql, object para)
@@ -116,8 +110,6 @@ namespace SeldaVel
 
             Command.CommandText = sqlrequest.SqlTag;
             SqlHelperExt.AddRange(Command.Parameters, sqlrequest.SqlPara);
-
-            DataTable reTable = new DataTable();
 
             using (IDataReader dr = Command.ExecuteReader())
             {
@@ -140,8 +132,6 @@ namespace SeldaVel
 
             Command.CommandText = sqlrequest.SqlTag;
             SqlHelperExt.AddRange(Command.Parameters, sqlrequest.SqlPara);
-
-            DataTable reTable = new DataTable();
 
             using (IDataReader dr = Command.ExecuteReader())
             {

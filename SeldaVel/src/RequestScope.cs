@@ -28,7 +28,6 @@ namespace SeldaVel
             for (int i = 0; i < mc.Count; i++)
             {
                 Match match = mc[i];
-                Group tagGroup = match.Groups[1];
                 Group psGroup = match.Groups[2];
                 Group tag2Group = match.Groups[3];
                 RequestScopeParameter scopeParameter = new RequestScopeParameter()
@@ -43,7 +42,6 @@ namespace SeldaVel
 
             if (ScopeParameters.Count > 0 && para != null)
             {
-                IDbDataParameter[] pars = new IDbDataParameter[ScopeParameters.Count];
                 switch (ParamHelper.GetParamType(para.GetType()))
                 {
                     case ParamType.Simple:
@@ -115,8 +113,6 @@ namespace SeldaVel
                 {
                     Match match = mc[i];
                     Group tagGroup = match.Groups[1];
-                    Group psGroup = match.Groups[2];
-                    Group tag2Group = match.Groups[3];
                     RequestScopeParameter scopeParameter = ScopeParameters[i];
 
                     if (scopeParameter.Type == RequestScopeParameterType.Par)

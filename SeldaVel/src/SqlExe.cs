@@ -6,8 +6,7 @@ namespace SeldaVel
         public SqlExe(string providerName, string connectionString) : base(providerName, connectionString) { }
         public IMyTransaction BeginTransaction()
         {
-            IMyTransaction transaction = new MyTransaction(Factory);
-            return transaction;
+            return new MyTransaction(Factory);
         }
     }
 }

@@ -900,11 +900,7 @@ namespace SeldaVel
         /// <returns></returns>
         private IList<T> ReaderToList<T>(IDataReader dr)
         {
-            IList<T> m = new List<T>();
-
-            m = dr.ToList<T>();
-
-            return m;
+            return dr.ToList<T>();
         }
 
         /// <summary>

@@ -47,14 +47,12 @@ namespace SeldaVel
     {
         public static SqlRequest GetSqlRequest(IFactory factory, string sql)
         {
-            var sqlrequest = new SqlRequest(factory, sql);
-            return sqlrequest;
+            return new SqlRequest(factory, sql);
         }
 
         public static SqlRequest GetSqlRequest(IFactory factory, string sql, object para)
         {
-            var sqlrequest = new SqlRequest(factory, sql, para);
-            return sqlrequest;
+            return new SqlRequest(factory, sql, para);
         }
     }
 }
